@@ -7,6 +7,11 @@ using System.Drawing.Design;
 
 namespace JalveVex.Win.Widgets {
     /// <summary>
+    /// Border styles that a Bevel can draw.
+    /// </summary>
+    public enum BevelStyle { None, Flat, Single, Raised, Lowered, Double, DoubleRaised, DoubleLowered, FrameRaised, FrameLowered }
+
+    /// <summary>
     /// The converter shows a bevel in the property grid as one expandable entry, with Style,
     /// OutterBorder and InnerBorder beneath it.
     /// </summary>

@@ -7,6 +7,16 @@ using System.ComponentModel;
 
 namespace JalveVex.Win.Widgets {
   /// <summary>
+  /// Side of the scale that ticks or labels are drawn on
+  /// </summary>
+  public enum SliderElementsPosition { None, TopLeft, BottomRight, Both, Internal }
+
+  /// <summary>
+  /// Colouring of the scale: one colour, or normal, warning and danger sections
+  /// </summary>
+  public enum ScaleColorMode { SingleColor, Sections }
+
+  /// <summary>
   /// Base class for horizontal and vertical controls.
   /// Showing linear scale from minimum to maximum
   /// allowed value of Value property

@@ -9,8 +9,8 @@ namespace JalveVex.Win.Widgets
 	/// <summary>
 	///    Knob control.
 	/// </summary>
-	[ DefaultEvent( "ValueChanged" ), DefaultProperty( "Value" ),  ToolboxBitmap( typeof( Knob ) ) ]
-	public class MyKnob : MyValuePresenter
+	[ DefaultEvent( "ValueChanged" ), DefaultProperty( "Value" ),  ToolboxBitmap( typeof( MyKnob ) ) ]
+	public class MyKnob : ValuePresenter
 	{
 		/// <value>
 		///    The angle between current mouse position and zero knob position on mouse down

@@ -9,8 +9,8 @@ namespace JalveVex.Win.Widgets
 	/// Control that allows to show an integer value in the range
 	/// using rotating arrow.
 	/// </summary>
-	[ToolboxBitmap(typeof(Meter))]
-	public class MyMeter : MyValuePresenter
+	[ToolboxBitmap(typeof(MyMeter))]
+	public class MyMeter : ValuePresenter
 	{
 		private bool showNumbers = true;
 		private bool showTicks = true;

@@ -6,8 +6,8 @@ namespace JalveVex.Win.Widgets
 	/// <summary>
 	/// Control that displays value as a sliding range.
 	/// </summary>
-	[ToolboxBitmap(typeof(SlidingGauge))]
-	public class MySlidingGauge : MyValuePresenter
+	[ToolboxBitmap(typeof(MySlidingGauge))]
+	public class MySlidingGauge : ValuePresenter
 	{
 		private bool showGradient = false;
 		private int largeTicks = 11;

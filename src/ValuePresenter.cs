@@ -34,6 +34,19 @@ namespace JalveVex.Win.Widgets
 			else return ((double)value/(double)numberScale).ToString();
 		}
 		/// <summary>
+		/// The text of the value at a 0..1 position on the scale, rounded to the nearest whole
+		/// value. With limits 0 to 200, position 0.2 gives "40".
+		/// </summary>
+		protected string FormatValue(float position){
+			return FormatValue((int)Math.Round(Minimum + position*((double)Maximum - Minimum)));
+		}
+		/// <summary>
+		/// Derived classes limit where a press may start a drag; any point is allowed here.
+		/// </summary>
+		protected virtual bool PointOnDial(Point p){
+			return true;
+		}
+		/// <summary>
 		/// Derived classes map a pointer position to a reading; the result still passes through the
 		/// Value clamp.
 		/// </summary>
@@ -43,7 +56,7 @@ namespace JalveVex.Win.Widgets
 		#region Mouse events
 		protected override void OnMouseDown(MouseEventArgs e){
 			base.OnMouseDown(e);
-			if(Editable && Enabled && e.Button == MouseButtons.Left){
+			if(Editable && Enabled && e.Button == MouseButtons.Left && PointOnDial(new Point(e.X,e.Y))){
 				// Capturing the mouse keeps move and up events coming while the pointer is outside
 				// the control, so a drag can continue past its edges.
 				Capture = true;
