@@ -312,7 +312,7 @@ namespace JalveVex.Win.Widgets
 				format.Alignment = StringAlignment.Center;
 				format.LineAlignment = StringAlignment.Center;
 				g.DrawString( 
-					this.FormatValue( ((float)this.Value)/(Maximum-Minimum) ),
+					this.FormatValue( ((float)this.Value - Minimum)/(Maximum-Minimum) ),
 					this.Font,
 					new SolidBrush( this.ForeColor ),
 					r,

@@ -149,9 +149,8 @@ namespace JalveVex.Win.Widgets
 
 				float x=work.X+work.Width/2;
 				float y=rad1;
-				// Labels are the raw value divided by 1024, not by Maximum, so they follow a
-				// different scale from the threshold fraction.
-				string s = FormatValue( i/1024.0f );
+				// Each large tick is labelled with its own value.
+				string s = FormatValue( i );
 				SizeF sz = g.MeasureString( s, Font );
 				x -= sz.Width/2;
 				y -= sz.Height/2;

@@ -33,6 +33,25 @@ public class KnobTests {
     }
 
     [Fact]
+    public void ShowValuePrintsTheValueInTheCentre() {
+        // A black dial is plain, so the value stands on it as on the background.
+        Knob knob = new Knob();
+        knob.BackColor = Color.Black;
+        knob.ForeColor = Color.White;
+        knob.DialColor = Color.Black;
+        knob.ShowNumbers = false;
+        knob.ShowValue = true;
+        knob.Minimum = 10;
+        knob.Maximum = 110;
+        knob.Value = 60;
+        using (Bitmap bmp = Pixels.Render(knob)) {
+            Point? p = Pixels.Find(bmp, knob, "60");
+            Assert.InRange(p.Value.X, 60, 68);
+            Assert.InRange(p.Value.Y, 60, 68);
+        }
+    }
+
+    [Fact]
     public void DragOnTheDialTurnsTheValueAndAPressOutsideDoesNothing() {
         Knob knob = new Knob();
         knob.Value = 50;

@@ -74,6 +74,9 @@ public class ScaleTests {
                 if (bmp.GetPixel(7, y).ToArgb() == gauge.ForeColor.ToArgb()) rows.Add(y);
             Assert.Equal(new[] { 18, 38, 58, 78 }, rows);
             Assert.Equal(gauge.PointerColor.ToArgb(), bmp.GetPixel(7, 48).ToArgb());
+            // Each large tick is labelled with its own value.
+            Assert.InRange(Pixels.Find(bmp, gauge, "40").Value.Y, 56, 60);
+            Assert.InRange(Pixels.Find(bmp, gauge, "50").Value.Y, 36, 40);
         }
     }
 
