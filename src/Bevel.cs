@@ -180,6 +180,23 @@ namespace JalveVex.Win.Widgets {
         }
 
         /// <summary>
+        /// Reads the text that ConvertTo writes. The property grid edits a bevel's entries only
+        /// where the bevel itself converts from text.
+        /// </summary>
+        public override bool CanConvertFrom( ITypeDescriptorContext context, System.Type sourceType ) {
+            return ( sourceType == typeof( System.String ) ) || base.CanConvertFrom( context, sourceType );
+        }
+
+        public override object ConvertFrom( ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value ) {
+            if ( value is System.String ) {
+                string[] parts = ( ( string )value ).Split( '+' );
+                BevelStyle style = ( BevelStyle )Enum.Parse( typeof( BevelStyle ), parts[ 0 ], true );
+                return new Bevel( style, Array.IndexOf( parts, "OutterBorder" ) > 0, Array.IndexOf( parts, "InnerBorder" ) > 0 );
+            }
+            return base.ConvertFrom( context, culture, value );
+        }
+
+        /// <summary>
         /// Lets the grid build a new Bevel through CreateInstance whenever one sub-property is
         /// edited.
         /// </summary>

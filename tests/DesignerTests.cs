@@ -75,6 +75,8 @@ public class DesignerTests {
         TypeConverter converter = TypeDescriptor.GetConverter(typeof(Bevel));
         Assert.Equal("DoubleRaised+OutterBorder", converter.ConvertToString(new Bevel(BevelStyle.DoubleRaised, true, false)));
         Assert.Equal(3, converter.GetProperties(new Bevel(BevelStyle.None, false, false)).Count);
+        Bevel parsed = (Bevel)converter.ConvertFromString("Lowered+InnerBorder");
+        Assert.Equal("Lowered+InnerBorder", converter.ConvertToString(parsed));
 
         Hashtable values = new Hashtable();
         values["Style"] = BevelStyle.Lowered;
