@@ -349,6 +349,24 @@ namespace JalveVex.Win.Widgets {
             return base.ConvertTo( context, culture, value, destinationType );
         }
 
+        // Reads the text that ConvertTo writes. The property grid edits a display's entries only
+        // where the display itself converts from text.
+        public override bool CanConvertFrom( ITypeDescriptorContext context, System.Type sourceType ) {
+            return ( sourceType == typeof( System.String ) ) || base.CanConvertFrom( context, sourceType );
+        }
+
+        public override object ConvertFrom( ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value ) {
+            if ( value is System.String ) {
+                // Width x height; the other properties keep their defaults, as in CreateInstance.
+                string[] parts = ( ( string )value ).Split( 'x' );
+                DigitsDisplay result = new DigitsDisplay();
+                result.DigitWidth = int.Parse( parts[ 0 ] );
+                result.DigitHeight = int.Parse( parts[ 1 ] );
+                return result;
+            }
+            return base.ConvertFrom( context, culture, value );
+        }
+
         public override bool GetCreateInstanceSupported( ITypeDescriptorContext context ) {
             return true;
         }

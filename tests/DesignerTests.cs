@@ -115,6 +115,7 @@ public class DesignerTests {
     public void DigitsDisplayConverterShowsAndBuildsDisplays() {
         TypeConverter converter = TypeDescriptor.GetConverter(typeof(DigitsDisplay));
         Assert.Equal("12x24", converter.ConvertToString(new DigitsDisplay()));
+        Assert.Equal("10x20", converter.ConvertToString(converter.ConvertFromString("10x20")));
         Hashtable values = new Hashtable();
         values["DigitHeight"] = 30;
         values["ActiveColor"] = Color.Red;
