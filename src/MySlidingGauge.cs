@@ -73,9 +73,10 @@ namespace JalveVex.Win.Widgets
 			int current=Value*(largeTicks-1)/Maximum;
 			int value1=current*Maximum/(largeTicks-1);
 			// The loop runs from v/2 steps below value1 to v/2 steps above it. If Maximum is
-			// smaller than LargeTicks-1, the step becomes 0 and the loop cannot advance.
-			int value2=value1-Maximum/(largeTicks-1)*(v/2);
-			int value3=value2+Maximum/(largeTicks-1)*v;
+			// smaller than LargeTicks-1, the step is held at 1 so that the loop still advances.
+			int step=System.Math.Max(1, Maximum/(largeTicks-1));
+			int value2=value1-step*(v/2);
+			int value3=value2+step*v;
 
 			Pen tickPen;
 			Brush foreground = new SolidBrush(ForeColor );
@@ -86,11 +87,11 @@ namespace JalveVex.Win.Widgets
 
 			int ticks=(largeTicks-1)*(smallTicks+1)+1;
 
-			for( int i=value2; i<=value3; i+=Maximum/(largeTicks-1))
+			for( int i=value2; i<=value3; i+=step)
 			{
 				// Each large tick is placed relative to the centre line by its distance from
-				// Value, at 20 pixels per step. Higher values go upward because Value-i is
-				// negative.
+				// Value, at 20 pixels per step (more where the step is held at 1). Higher values
+				// go upward because Value-i is negative.
 				int rad1 = middle+(int)(((double)(Value-i)/Maximum)*(largeTicks-1)*itemHeight);
 
 				float value = (float)i / (float)Maximum;

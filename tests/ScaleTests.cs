@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Threading;
 using System.Windows.Forms;
 using JalveVex.Win.Widgets;
 using Xunit;
@@ -78,6 +79,15 @@ public class ScaleTests {
             Assert.InRange(Pixels.Find(bmp, gauge, "40").Value.Y, 56, 60);
             Assert.InRange(Pixels.Find(bmp, gauge, "50").Value.Y, 36, 40);
         }
+        // A range smaller than LargeTicks - 1 steps by 1: the 3 stands 40 rows above the 2.
+        gauge.Maximum = 5;
+        gauge.Value = 2;
+        Bitmap small = null;
+        Thread paint = new Thread(delegate() { small = Pixels.Render(gauge); });
+        paint.IsBackground = true;
+        paint.Start();
+        Assert.True(paint.Join(10000), "painting did not end");
+        Assert.InRange(Pixels.Find(small, gauge, "3").Value.Y, 6, 10);
     }
 
     internal class Slider : AdvancedSliderBase {
