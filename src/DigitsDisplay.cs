@@ -175,6 +175,13 @@ namespace JalveVex.Win.Widgets {
         /// cache. DigitSpace, the colours and AntiAlias are read at paint time and do not.
         /// </summary>
         void ClearRegions() {
+            if ( segmentPaths != null ) {
+                foreach ( GraphicsPath p in segmentPaths ) {
+                    if ( p != null ) {
+                        p.Dispose(); 
+                    }
+                }
+            }
             segmentPaths = null; 
         }
 
@@ -291,6 +298,8 @@ namespace JalveVex.Win.Widgets {
                     d >>= 1;
                 }
             }
+            activeBrush.Dispose(); 
+            inactiveBrush.Dispose(); 
         }
 
         public void PaintString( Graphics g, PointF pos, string text ) { 
@@ -333,6 +342,8 @@ namespace JalveVex.Win.Widgets {
             }
 
             g.EndContainer( g1 );
+            activeBrush.Dispose(); 
+            inactiveBrush.Dispose(); 
         }  
     }
 

@@ -154,14 +154,16 @@ namespace JalveVex.Win.Widgets {
           // The tick colour comes from the truncated tick value, so a tick just below a threshold
           // keeps the lower section's colour.
           Color c = GetValueColor((int)d);
+          Pen pen = new Pen(c);
           if (ticksPosition == SliderElementsPosition.TopLeft || ticksPosition == SliderElementsPosition.Both)
-            g.DrawLine(new Pen(c), x, indRect.Y, x, indRect.Y - TicksLength);
+            g.DrawLine(pen, x, indRect.Y, x, indRect.Y - TicksLength);
           if (ticksPosition == SliderElementsPosition.BottomRight || ticksPosition == SliderElementsPosition.Both)
-            g.DrawLine(new Pen(c), x, indRect.Y + indRect.Height, x, indRect.Y + indRect.Height + TicksLength);
+            g.DrawLine(pen, x, indRect.Y + indRect.Height, x, indRect.Y + indRect.Height + TicksLength);
           // Internal main ticks span the full indicator height, while internal minor ticks span
           // only its middle half.
           if (ticksPosition == SliderElementsPosition.Internal)
-            g.DrawLine(new Pen(c), x, indRect.Y + indRect.Height, x, indRect.Y);
+            g.DrawLine(pen, x, indRect.Y + indRect.Height, x, indRect.Y);
+          pen.Dispose();
 
           // No minor ticks are drawn after the last main tick, since they would fall past Maximum.
           if (i != ticksCount)
@@ -175,12 +177,14 @@ namespace JalveVex.Win.Widgets {
               int xx = x + (int)(j * (double)indRect.Width / ticksCount / ticksSubDivisionsCount);
 
               c = GetValueColor((int)dd);
+              pen = new Pen(c);
               if (ticksPosition == SliderElementsPosition.TopLeft || ticksPosition == SliderElementsPosition.Both)
-                g.DrawLine(new Pen(c), xx, indRect.Y, xx, indRect.Y - TicksLength / 2);
+                g.DrawLine(pen, xx, indRect.Y, xx, indRect.Y - TicksLength / 2);
               if (ticksPosition == SliderElementsPosition.BottomRight || ticksPosition == SliderElementsPosition.Both)
-                g.DrawLine(new Pen(c), xx, indRect.Y + indRect.Height, xx, indRect.Y + indRect.Height + TicksLength / 2);
+                g.DrawLine(pen, xx, indRect.Y + indRect.Height, xx, indRect.Y + indRect.Height + TicksLength / 2);
               if (ticksPosition == SliderElementsPosition.Internal)
-                g.DrawLine(new Pen(c), xx, indRect.Y + indRect.Height / 4, xx, indRect.Y + indRect.Height - indRect.Height / 4);
+                g.DrawLine(pen, xx, indRect.Y + indRect.Height / 4, xx, indRect.Y + indRect.Height - indRect.Height / 4);
+              pen.Dispose();
             }
         }
         if (labelsPosition != SliderElementsPosition.None) {
@@ -200,6 +204,7 @@ namespace JalveVex.Win.Widgets {
             int x = indRect.X + (int)(i / (double)count * indRect.Width);
 
             Color c = GetValueColor(v);
+            Brush brush = new SolidBrush(c);
 
             string s = FormatValue(v);
             // A custom text replaces the formatted number, but the colour still follows the value
@@ -208,11 +213,12 @@ namespace JalveVex.Win.Widgets {
             Size l = g.MeasureString(s, Font).ToSize();
 
             if (labelsPosition == SliderElementsPosition.TopLeft || labelsPosition == SliderElementsPosition.Both)
-              g.DrawString(s, Font, new SolidBrush(c), x - l.Width / 2, yTT - l.Height);
+              g.DrawString(s, Font, brush, x - l.Width / 2, yTT - l.Height);
             if (labelsPosition == SliderElementsPosition.BottomRight || labelsPosition == SliderElementsPosition.Both)
-              g.DrawString(s, Font, new SolidBrush(c), x - l.Width / 2, yB);
+              g.DrawString(s, Font, brush, x - l.Width / 2, yB);
             if (labelsPosition == SliderElementsPosition.Internal)
-              g.DrawString(s, Font, new SolidBrush(c), x - l.Width / 2, CenterLine - l.Height / 2);
+              g.DrawString(s, Font, brush, x - l.Width / 2, CenterLine - l.Height / 2);
+            brush.Dispose();
           }
         }
 
@@ -224,12 +230,14 @@ namespace JalveVex.Win.Widgets {
           int y = indRect.Height + indRect.Y - (int)((i / (double)ticksCount) * indRect.Height);
 
           Color c = GetValueColor((int)d);
+          Pen pen = new Pen(c);
           if (ticksPosition == SliderElementsPosition.TopLeft || ticksPosition == SliderElementsPosition.Both)
-            g.DrawLine(new Pen(c), indRect.X, y, indRect.X - TicksLength, y);
+            g.DrawLine(pen, indRect.X, y, indRect.X - TicksLength, y);
           if (ticksPosition == SliderElementsPosition.BottomRight || ticksPosition == SliderElementsPosition.Both)
-            g.DrawLine(new Pen(c), indRect.X + indRect.Width, y, indRect.X + indRect.Width + TicksLength, y);
+            g.DrawLine(pen, indRect.X + indRect.Width, y, indRect.X + indRect.Width + TicksLength, y);
           if (ticksPosition == SliderElementsPosition.Internal)
-            g.DrawLine(new Pen(c), indRect.X + indRect.Width, y, indRect.X, y);
+            g.DrawLine(pen, indRect.X + indRect.Width, y, indRect.X, y);
+          pen.Dispose();
 
           if (i != ticksCount)
             for (int j = 1; j < ticksSubDivisionsCount; j++) {
@@ -238,12 +246,14 @@ namespace JalveVex.Win.Widgets {
               int yy = y - (int)(j * (double)indRect.Height / ticksCount / ticksSubDivisionsCount);
 
               c = GetValueColor((int)dd);
+              pen = new Pen(c);
               if (ticksPosition == SliderElementsPosition.TopLeft || ticksPosition == SliderElementsPosition.Both)
-                g.DrawLine(new Pen(c), indRect.X, yy, indRect.X - TicksLength / 2, yy);
+                g.DrawLine(pen, indRect.X, yy, indRect.X - TicksLength / 2, yy);
               if (ticksPosition == SliderElementsPosition.BottomRight || ticksPosition == SliderElementsPosition.Both)
-                g.DrawLine(new Pen(c), indRect.X + indRect.Width, yy, indRect.X + indRect.Width + TicksLength / 2, yy);
+                g.DrawLine(pen, indRect.X + indRect.Width, yy, indRect.X + indRect.Width + TicksLength / 2, yy);
               if (ticksPosition == SliderElementsPosition.Internal)
-                g.DrawLine(new Pen(c), indRect.X + indRect.Width / 4, yy, indRect.X + indRect.Width - indRect.Width / 4, yy);
+                g.DrawLine(pen, indRect.X + indRect.Width / 4, yy, indRect.X + indRect.Width - indRect.Width / 4, yy);
+              pen.Dispose();
             }
         }
         if (labelsPosition != SliderElementsPosition.None) {
@@ -258,17 +268,19 @@ namespace JalveVex.Win.Widgets {
             int y = indRect.Y + indRect.Height - (int)(i / (double)count * indRect.Height);
 
             Color c = GetValueColor(v);
+            Brush brush = new SolidBrush(c);
 
             string s = FormatValue(v);
             if (customVal) s = labels[i];
             Size l = g.MeasureString(s, Font).ToSize();
 
             if (labelsPosition == SliderElementsPosition.TopLeft || labelsPosition == SliderElementsPosition.Both)
-              g.DrawString(s, Font, new SolidBrush(c), xTT - l.Width, y - l.Height / 2);
+              g.DrawString(s, Font, brush, xTT - l.Width, y - l.Height / 2);
             if (labelsPosition == SliderElementsPosition.BottomRight || labelsPosition == SliderElementsPosition.Both)
-              g.DrawString(s, Font, new SolidBrush(c), xB, y - l.Height / 2);
+              g.DrawString(s, Font, brush, xB, y - l.Height / 2);
             if (labelsPosition == SliderElementsPosition.Internal)
-              g.DrawString(s, Font, new SolidBrush(c), indRect.X + indRect.Width / 2 - l.Width / 2, y - l.Height / 2);
+              g.DrawString(s, Font, brush, indRect.X + indRect.Width / 2 - l.Width / 2, y - l.Height / 2);
+            brush.Dispose();
           }
         }
       }

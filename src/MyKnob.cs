@@ -270,6 +270,7 @@ namespace JalveVex.Win.Widgets
 			g.SmoothingMode = SmoothingMode.AntiAlias;
 			g.FillEllipse( b, r );
 			b.Dispose();
+			path.Dispose();
 
 			int ledRadius = dialRadius - 6;
 			if ( showOldLed )
@@ -311,13 +312,16 @@ namespace JalveVex.Win.Widgets
 				StringFormat format = new StringFormat();
 				format.Alignment = StringAlignment.Center;
 				format.LineAlignment = StringAlignment.Center;
+				SolidBrush vb = new SolidBrush( this.ForeColor );
 				g.DrawString( 
 					this.FormatValue( ((float)this.Value - Minimum)/(Maximum-Minimum) ),
 					this.Font,
-					new SolidBrush( this.ForeColor ),
+					vb,
 					r,
 					format
 					);
+				vb.Dispose();
+				format.Dispose();
 			}			
 
 			g.EndContainer( state );
@@ -392,6 +396,7 @@ namespace JalveVex.Win.Widgets
 			// The caption is centred horizontally under the dial, below the large tick ends.
 			g.DrawString( this.Text, this.Font, b, new Point( (int)( center.X - g.MeasureString( this.Text, this.Font ).Width/2 ), (int)( ( center.Y + tt*scale + Font.Height/2 ) ) ) );
 			b.Dispose();
+			p.Dispose();
 		}
 
 		/// <summary>

@@ -83,7 +83,9 @@ namespace JalveVex.Win.Widgets
 
 			Point p2=new Point((int)x, (int)y);
 
-			g.DrawLine(new Pen(pointerColor), p, p2);
+			Pen pen=new Pen(pointerColor);
+			g.DrawLine(pen, p, p2);
+			pen.Dispose();
 		}
 		/// <summary>
 		/// Draw the meter content
@@ -198,8 +200,10 @@ namespace JalveVex.Win.Widgets
 				c.Y+rad3+Font.Height/2));
 
 			fontBrush.Dispose();
-			// Flush only asks GDI+ to run pending operations. Pens created in this method are not
-			// disposed here.
+			foreground.Dispose();
+			warningPen.Dispose();
+			dangerPen.Dispose();
+			// Flush only asks GDI+ to run pending operations.
 			g.Flush();
 		}
 		/// <summary>

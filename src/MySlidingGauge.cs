@@ -160,10 +160,15 @@ namespace JalveVex.Win.Widgets
 			}
 
 			foreground.Dispose();
+			foregroundPen.Dispose();
+			warningPen.Dispose();
+			dangerPen.Dispose();
 
 			// The pointer is a fixed horizontal line across the middle; the scale moves behind it.
 			// It is drawn after the ticks so it stays on top.
-			g.DrawLine( new Pen(pointerColor), work.Left, middle, work.Right, middle);
+			Pen pointerPen = new Pen(pointerColor);
+			g.DrawLine( pointerPen, work.Left, middle, work.Right, middle);
+			pointerPen.Dispose();
 			g.EndContainer( gc );
 		}
 
