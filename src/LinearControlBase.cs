@@ -196,7 +196,7 @@ namespace JalveVex.Win.Widgets {
 
           // Labels sit beyond the ticks when ticks are drawn on the same side, and otherwise 2
           // pixels from the bar.
-          int yTT = indRect.Y - (ticksPosition == SliderElementsPosition.TopLeft || ticksPosition == SliderElementsPosition.Both ? TicksLength : -2);
+          int yTT = indRect.Y - (ticksPosition == SliderElementsPosition.TopLeft || ticksPosition == SliderElementsPosition.Both ? TicksLength : 2);
           int yB = indRect.Y + indRect.Height + (ticksPosition == SliderElementsPosition.BottomRight || ticksPosition == SliderElementsPosition.Both ? TicksLength : 2);
 
           for (int i = 0; i <= count; i++) {
@@ -260,7 +260,7 @@ namespace JalveVex.Win.Widgets {
           bool customVal = labels != null && labels.Length > 0;
           int count = customVal ? labels.Length - 1 : labelsCount;
 
-          int xTT = indRect.X - (ticksPosition == SliderElementsPosition.TopLeft || ticksPosition == SliderElementsPosition.Both ? TicksLength : -2);
+          int xTT = indRect.X - (ticksPosition == SliderElementsPosition.TopLeft || ticksPosition == SliderElementsPosition.Both ? TicksLength : 2);
           int xB = indRect.X + indRect.Width + (ticksPosition == SliderElementsPosition.BottomRight || ticksPosition == SliderElementsPosition.Both ? TicksLength : 2);
 
           for (int i = 0; i <= count; i++) {
