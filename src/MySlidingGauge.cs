@@ -64,19 +64,19 @@ namespace JalveVex.Win.Widgets
 			int itemHeight=20;
 			// This is the number of 20-pixel rows needed to fill the height, rounded up to an even
 			// count so the visible window can be split equally above and below the centre.
-			int v=( work.Height / itemHeight ) + 1;
-			if( v % 2 != 0 )
-				v++;
+			int rows=( work.Height / itemHeight ) + 1;
+			if( rows % 2 != 0 )
+				rows++;
 			// These are integer steps. With Maximum 1000 and 11 large ticks, each step is 100. For
-			// Value 437, current = 4 and value1 = 400, which is the large tick at or below the
+			// Value 437, current = 4 and lowerTick = 400, which is the large tick at or below the
 			// value.
 			int current=Value*(largeTicks-1)/Maximum;
-			int value1=current*Maximum/(largeTicks-1);
-			// The loop runs from v/2 steps below value1 to v/2 steps above it. If Maximum is
-			// smaller than LargeTicks-1, the step is held at 1 so that the loop still advances.
+			int lowerTick=current*Maximum/(largeTicks-1);
+			// The loop runs from rows/2 steps below lowerTick to rows/2 steps above it. If Maximum
+			// is smaller than LargeTicks-1, the step is held at 1 so that the loop still advances.
 			int step=System.Math.Max(1, Maximum/(largeTicks-1));
-			int value2=value1-step*(v/2);
-			int value3=value2+step*v;
+			int firstTick=lowerTick-step*(rows/2);
+			int lastTick=firstTick+step*rows;
 
 			Pen tickPen;
 			Brush foreground = new SolidBrush(ForeColor );
@@ -87,14 +87,14 @@ namespace JalveVex.Win.Widgets
 
 			int ticks=(largeTicks-1)*(smallTicks+1)+1;
 
-			for( int i=value2; i<=value3; i+=step)
+			for( int i=firstTick; i<=lastTick; i+=step)
 			{
 				// Each large tick is placed relative to the centre line by its distance from
 				// Value, at 20 pixels per step (more where the step is held at 1). Higher values
 				// go upward because Value-i is negative.
-				int rad1 = middle+(int)(((double)(Value-i)/Maximum)*(largeTicks-1)*itemHeight);
+				int tickY = middle+(int)(((double)(Value-i)/Maximum)*(largeTicks-1)*itemHeight);
 
-				float value = (float)i / (float)Maximum;
+				float value = (float)i / Maximum;
 
 				// Tick Color
 
@@ -115,14 +115,14 @@ namespace JalveVex.Win.Widgets
 					tickPen= dangerPen;
 				}
 
-				g.DrawLine(tickPen, work.Left + 6, rad1, work.Left+12, rad1);
-				g.DrawLine(tickPen, work.Right - 6, rad1, work.Right- 12, rad1);
+				g.DrawLine(tickPen, work.Left + 6, tickY, work.Left+12, tickY);
+				g.DrawLine(tickPen, work.Right - 6, tickY, work.Right- 12, tickY);
 
 				for( int j = 1; j < smallTicks + 1; j++ )
 				{
 					// Small ticks split one 20-pixel row above each large tick into SmallTicks+1
 					// equal gaps.
-					int k = rad1 - (int)((float)itemHeight / (float)(smallTicks + 1)* j);
+					int smallTickY = tickY - (int)((float)itemHeight / (smallTicks + 1)* j);
 					// This is the small tick's position as a fraction of Maximum, used only for
 					// the threshold colour check. Integer division in j*Maximum/ticks drops the
 					// remainder.
@@ -144,12 +144,12 @@ namespace JalveVex.Win.Widgets
 						tickPen = dangerPen;
 					}
 
-					g.DrawLine(tickPen, work.Left + 9, k, work.Left+12, k);
-					g.DrawLine(tickPen, work.Right - 9, k, work.Right- 12, k);
+					g.DrawLine(tickPen, work.Left + 9, smallTickY, work.Left+12, smallTickY);
+					g.DrawLine(tickPen, work.Right - 9, smallTickY, work.Right- 12, smallTickY);
 				}
 
 				float x=work.X+work.Width/2;
-				float y=rad1;
+				float y=tickY;
 				// Each large tick is labelled with its own value.
 				string s = FormatValue( i );
 				SizeF sz = g.MeasureString( s, Font );
