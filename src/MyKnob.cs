@@ -151,7 +151,7 @@ namespace JalveVex.Win.Widgets
 
 		/// <summary>
 		///    Calculate the value corresponding to a given point.
-		///    Instead of just calculating the value using angle incrementalk behavior is used.
+		///    Instead of just calculating the value using angle incremental behavior is used.
 		/// </summary>
 		/// <param name="p">
 		///    The point from which the value will be calculated
@@ -198,7 +198,7 @@ namespace JalveVex.Win.Widgets
 			// 27 degree clockwise drag adds (int)(100*27/270) = 10 to startValue. TotalAngle must
 			// be non-zero.
 			double relativePosition = beta/this.totalAngle;
-			int currentValue = startValue + (int)( ( (double)Maximum - (double)Minimum )*relativePosition );
+			int currentValue = startValue + (int)( ( (double)Maximum - Minimum )*relativePosition );
 
 			// At a limit, re-anchor on the current point so that turning back moves off the limit
 			// at once, instead of first having to undo the overshoot.
@@ -280,8 +280,7 @@ namespace JalveVex.Win.Widgets
 				double oy1 = p.Y - Math.Cos( oldfi / 180f * Math.PI ) * ledRadius * scale;
 								
 				Rectangle oe = new Rectangle( (int)ox1 - 2, (int)oy1 - 2, (int)( 5*scale ), (int)( 5*scale ) );
-				SolidBrush ob;
-				ob = new SolidBrush( this.oldLedColor );
+				SolidBrush ob = new SolidBrush( this.oldLedColor );
 				g.FillEllipse( ob, oe );
 				ob.Dispose();
 			}
@@ -345,9 +344,9 @@ namespace JalveVex.Win.Widgets
 			float scale = SizeScale;
 			// Relative position 0..1 of the value within Minimum..Maximum, turned into degrees
 			// from the minimum end.
-			float relativeValue = ( this.Value - Minimum )/( (float)Maximum - (float)Minimum );
+			float relativeValue = ( this.Value - Minimum )/( (float)Maximum - Minimum );
 			float valueAngle = relativeValue*totalAngle;
-			relativeValue = ( this.OldValue - Minimum )/( (float)Maximum - (float)Minimum );
+			relativeValue = ( this.OldValue - Minimum )/( (float)Maximum - Minimum );
 			float oldangle = relativeValue*totalAngle;
 
 
@@ -363,15 +362,15 @@ namespace JalveVex.Win.Widgets
 			int total = ( largeTicks - 1 )*( smallTicks + 1 ) + 1;
 			for ( int i = 0; i < total; ++i )
 			{
-				float v1 = ((float)i)/((float)( total - 1 ));
+				float v1 = (float)i/( total - 1 );
 				float fi = v1*totalAngle;
 				float angle = totalAngle/2f - fi;
 				double x1 = center.X - Math.Sin( angle / 180f * Math.PI ) * t1 * scale;
 				double y1 = center.Y - Math.Cos( angle / 180f * Math.PI ) * t1 * scale;
-				double x2 = t2;
+				double tickEnd = t2;
 				if ( i%( smallTicks + 1 ) == 0 )
 				{
-					x2 = tt;
+					tickEnd = tt;
 					if ( showNumbers )
 					{
 						int numbersRadius = tt + Font.Height;
@@ -388,13 +387,13 @@ namespace JalveVex.Win.Widgets
 				}
 				if ( showTicks )
 				{
-					double x3 = center.X - Math.Sin( angle / 180f * Math.PI ) * x2 * scale;
-					double y3 = center.Y - Math.Cos( angle / 180f * Math.PI ) * x2 * scale;
+					double x3 = center.X - Math.Sin( angle / 180f * Math.PI ) * tickEnd * scale;
+					double y3 = center.Y - Math.Cos( angle / 180f * Math.PI ) * tickEnd * scale;
 					g.DrawLine( p, (int)x1, (int)y1, (int)x3, (int)y3 );
 				}
 			}
 			// The caption is centred horizontally under the dial, below the large tick ends.
-			g.DrawString( this.Text, this.Font, b, new Point( (int)( center.X - g.MeasureString( this.Text, this.Font ).Width/2 ), (int)( ( center.Y + tt*scale + Font.Height/2 ) ) ) );
+			g.DrawString( this.Text, this.Font, b, new Point( (int)( center.X - g.MeasureString( this.Text, this.Font ).Width/2 ), (int)( center.Y + tt*scale + Font.Height/2 ) ) );
 			b.Dispose();
 			p.Dispose();
 		}
