@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.ComponentModel;
-using JalveVex.Win.Widgets;
 
 namespace JalveVex.Win.Widgets
 {
@@ -119,7 +118,7 @@ namespace JalveVex.Win.Widgets
 			// This gives the reading's fraction of the range, from 0 at Minimum to 1 at Maximum.
 			// If Maximum equals Minimum the divisor is zero and the float result is infinite or
 			// NaN.
-			float value=(Value-Minimum)/((float)Maximum-(float)Minimum);
+			float value=(Value-Minimum)/((float)Maximum-Minimum);
 			float angle=value*totalAngle;
 
 			if(Text != "")
