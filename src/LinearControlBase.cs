@@ -66,7 +66,7 @@ namespace JalveVex.Win.Widgets {
       // Maps Minimum to 0 and Maximum to 1, so with Minimum 0 and Maximum 200 a value of 50 gives
       // 0.25. Values outside the range give results below 0 or above 1, and equal Minimum and
       // Maximum divide by zero.
-      return ((double)value - Minimum) / ((Maximum - Minimum));
+      return ((double)value - Minimum) / (Maximum - Minimum);
     }
     /// <summary>
     /// Convert point location in control to value
@@ -74,20 +74,20 @@ namespace JalveVex.Win.Widgets {
     /// <param name="p"></param>
     /// <returns></returns>
     protected override int PointToValue(Point p) {
-      Rectangle indM = IndicatorRectangle;
+      Rectangle indRect = IndicatorRectangle;
       double percent;
       if (Orientation == Orientation.Vertical) {
         // Points at or beyond either end clamp to the range ends, so the percent below always
         // stays between 0 and 1.
-        if (p.Y >= indM.Bottom) return Minimum;
-        if (p.Y <= indM.Top) return Maximum;
+        if (p.Y >= indRect.Bottom) return Minimum;
+        if (p.Y <= indRect.Top) return Maximum;
         // Measured upward from the bottom edge because screen Y grows downward while values grow
         // upward. With Top 10 and Height 100, a point at Y 85 gives 0.25.
-        percent = (double)(indM.Y + indM.Height - p.Y) / indM.Height;
+        percent = (double)(indRect.Y + indRect.Height - p.Y) / indRect.Height;
       } else {
-        if (p.X <= indM.Left) return Minimum;
-        if (p.X >= indM.Right) return Maximum;
-        percent = (float)(p.X - indM.X) / indM.Width;
+        if (p.X <= indRect.Left) return Minimum;
+        if (p.X >= indRect.Right) return Maximum;
+        percent = (float)(p.X - indRect.X) / indRect.Width;
       }
       // The cast truncates toward zero, so a point maps to the lower of two neighbouring values.
       // With range 0..10 and percent 0.37 the result is 3.
