@@ -22,7 +22,7 @@ namespace JalveVex.Win.Widgets {
         public int DigitWidth { 
             get { return digitWidth; } 
             set { 
-                    if ( digitWidth != value ) {
+                if ( digitWidth != value ) {
                     digitWidth = value; 
                     ClearRegions(); 
                 }
@@ -86,7 +86,7 @@ namespace JalveVex.Win.Widgets {
         public bool AntiAlias { 
             get { return antiAlias; } 
             set { 
-                                                if ( antiAlias != value ) {
+                if ( antiAlias != value ) {
                     antiAlias = value; 
                 }
             }
@@ -307,11 +307,10 @@ namespace JalveVex.Win.Widgets {
             CalculateRegions(); 
 
             Brush activeBrush = new SolidBrush( activeColor );
-            Brush inactiveBrush = new SolidBrush( inactiveColor );
             
             // EndContainer restores the caller's transform and smoothing mode after the changes
             // below.
-            GraphicsContainer g1 = g.BeginContainer(); 
+            GraphicsContainer state = g.BeginContainer(); 
 
             // Paths are built at the origin, so pos is applied once here and each character then
             // moves the origin right.
@@ -341,9 +340,8 @@ namespace JalveVex.Win.Widgets {
                 }
             }
 
-            g.EndContainer( g1 );
+            g.EndContainer( state );
             activeBrush.Dispose(); 
-            inactiveBrush.Dispose(); 
         }  
     }
 
