@@ -1,13 +1,12 @@
 using System.Windows.Forms; 
 using System.Windows.Forms.Design;
 using System.Drawing.Design;
-using System.Drawing.Drawing2D; 
 using System.ComponentModel;
 using System;
 
 namespace JalveVex.Win.Widgets {
     class AboutEditor : UITypeEditor {
-        System.Windows.Forms.Design.IWindowsFormsEditorService edSvc = null;
+        IWindowsFormsEditorService edSvc = null;
 
         public AboutEditor() {
         }

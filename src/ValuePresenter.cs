@@ -23,7 +23,7 @@ namespace JalveVex.Win.Widgets
 		/// Receives the old and new reading so an override can repaint only what changed; this
 		/// default repaints everything.
 		/// </summary>
-		protected virtual void OptimizedInvalidate(int oldValue,int NewValue){
+		protected virtual void OptimizedInvalidate(int oldValue,int newValue){
 			Invalidate();
 		}
 		protected string FormatValue(int value){
